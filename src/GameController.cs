@@ -89,20 +89,20 @@ public class GameController : MonoBehaviour
 		changeState (State.STARTED);
 		btnPause.SetActive (false);
 
-		if (NightDaySelection.IS_NIGHT) {
+		if (ItemsSelectMenu.SELECTED_NIGHT_MODE) {
 			mainLight.intensity = 0;
 		}
 
 		steering = UISteeringOption.Load ();
-		// With ARROWS steering the tilt UI object is shown and the arrows one hidden; the
-		// speedometer is looked up only in this case.
+		// With ARROWS steering the arrow controls show and the tilt ones hide; the speedometer is
+		// looked up only in this case.
 		if (steering == UISteeringOption.Option.ARROWS) {
-			arrowsUIControls.SetActive (false);
-			tiltUIControls.SetActive (true);
-			speedometer = FindObjectOfType<SpeedometerController> ();
-		} else {
 			arrowsUIControls.SetActive (true);
 			tiltUIControls.SetActive (false);
+			speedometer = FindObjectOfType<SpeedometerController> ();
+		} else {
+			arrowsUIControls.SetActive (false);
+			tiltUIControls.SetActive (true);
 		}
 
 		Transform playerTransform = null;

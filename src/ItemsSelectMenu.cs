@@ -37,4 +37,9 @@ public class ItemsSelectMenu : MonoBehaviour
 	public void OnWeaponSelected(int index, UnlockableItem item){
         SELECTED_WEAPON_INDEX = index;
 	}
+
+	public void OnNightModeClicked(){
+		SELECTED_NIGHT_MODE = !SELECTED_NIGHT_MODE;
+		Log.i ("night mode: " + SELECTED_NIGHT_MODE);
+	}
 }

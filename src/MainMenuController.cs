@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 public class MainMenuController : MonoBehaviour
 {
@@ -28,5 +29,13 @@ public class MainMenuController : MonoBehaviour
 		 SoundEffects se = FindObjectOfType<SoundEffects> ();
 		 // Requires a SoundEffects object in the scene; otherwise se is null.
 		 se.Play (se.cashIn);
+	}
+
+	public void OnPlayClicked(){
+		NativeHandler.OnMenuExit ();
+	}
+
+	public void OnMenuExitCallback(){
+		SceneManager.LoadScene (1);
 	}
 }

@@ -7,8 +7,8 @@ public class MoreGames : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-        // The button hides itself when no interstitial URL is configured.
-        if (WebConfigurator.Configuration().InterstitialAdUrl() == null)
+        // The button hides itself when no more-apps URL is configured.
+        if (WebConfigurator.Configuration().MoreAppsUrl() == null)
         {
             gameObject.SetActive(false);
             return;
@@ -18,6 +18,6 @@ public class MoreGames : MonoBehaviour
 
     public void OnClick()
     {
-		Application.OpenURL(AdsUtils.CreateStoreUrl(WebConfigurator.Configuration().InterstitialAdUrl(), campaignSource));
+		Application.OpenURL(AdsUtils.CreateStoreUrl(WebConfigurator.Configuration().MoreAppsUrl(), campaignSource));
     }
 }

@@ -10,6 +10,7 @@ public class WebConfiguration {
 	}
 	
 	public static bool isLoadedFromWeb = false;
+	public static string ADS_IMAGES_URL = "http://ixmelix.example/apps/webconfigurator/ads_480x320/";
 
 	/// <summary>
 	/// Codes for the break fields; any other value shows no ad and resumes the game.
@@ -75,7 +76,7 @@ public class WebConfiguration {
 		if (interstitialAppId == null)
 			return null;
 		
-		return "http://ixmelix.example/apps/webconfigurator/ads_480x320/" + interstitialAppId + ".jpg";
+		return ADS_IMAGES_URL + interstitialAppId + ".jpg";
 	}
 
 	public string IconAdUrl() {
@@ -89,7 +90,7 @@ public class WebConfiguration {
 		if (iconAppId == null)
 			return null;
 		
-		return "http://ixmelix.example/apps/webconfigurator/ads_480x320/" + iconAppId + ".jpg";
+		return ADS_IMAGES_URL + iconAppId + ".jpg";
 	}
 	
 	/// <summary>

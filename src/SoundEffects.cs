@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SoundEffects : MonoBehaviour {
+	public AudioSource audioSource;
+	public AudioClip cashIn;
+
+	public void Play(AudioClip clip) {
+		audioSource.PlayOneShot(clip);
+	}
+}
