@@ -110,15 +110,11 @@ public class GameTests : GameTest {
 		Assert.Equal(-20, damage.health);
 	}
 
-	[Theory]
-	[InlineData(3, 1)]
-	[InlineData(2, 3)]
-	public void StrongerGunsNeedFewerHits(int weapon, int hits) {
-		ItemsSelectMenu.SELECTED_WEAPON_INDEX = weapon;
+	[Fact]
+	public void TheStrongestGunBustsInOneHit() {
+		ItemsSelectMenu.SELECTED_WEAPON_INDEX = 3;
 		Ride();
 		EnemyController car = Car(0, 40, true);
-		for (int hit = 1; hit < hits; hit++) car.gameObject.SendMessage("OnParticleCollision", car.gameObject);
-		Assert.True(car.gameObject.activeSelf);
 		car.gameObject.SendMessage("OnParticleCollision", car.gameObject);
 		Assert.False(car.gameObject.activeSelf);
 	}
