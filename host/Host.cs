@@ -36,7 +36,7 @@ public static class Host {
 	}
 
 	/// <summary>
-	/// wait S, click NAME, send NAME METHOD [ARG], key NAME, tilt X. All but wait are handled in one frame.
+	/// wait S, click NAME, send NAME METHOD [ARG], key NAME, tilt X. All but wait are handled in a frame, and one more frame runs.
 	/// </summary>
 	public static void Run(string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -62,6 +62,8 @@ public static class Host {
 			return;
 		}
 		Engine.Frame(1f / 60, input);
+		// One more frame, so that a scene loaded at the end of the first shows after its Start.
+		Engine.Frame(1f / 60);
 	}
 
 	/// <summary>
