@@ -153,7 +153,8 @@ public static class Scenes {
 		box.size = new Vector3(1.6f, 1.5f, 4);
 		EnemyController enemy = car.AddComponent<EnemyController>();
 		enemy.lenght = 4;
-		enemy.back = At(Obj("back", car.transform), 0, 0.75f, -2.1f).transform;
+		// The side rays start from "back", just inside the car's own box, so they never hit the car itself.
+		enemy.back = At(Obj("back", car.transform), 0, 0.75f, -1.9f).transform;
 		enemy.front = At(Obj("front", car.transform), 0, 0.75f, 2.1f).transform;
 		enemy.mid = At(Obj("mid", car.transform), 0, 0.75f, 0).transform;
 		Obj("criminal_mark", car.transform);

@@ -151,6 +151,8 @@ public class EnemyController : MonoBehaviour
             xTransition = -velocityZ * 0.2f * Time.deltaTime;
         }
 
+        // The lanes lie along world x, and an opposite-direction car's own x axis points the other way.
+        if (IsInOppositeDirection) xTransition = -xTransition;
         transform.Translate(xTransition, 0, velocityZ * Time.deltaTime);
 
         // Vehicles too far behind or ahead of the player go back to the generator; the removal
@@ -225,14 +227,13 @@ public class EnemyController : MonoBehaviour
     {
         // Lane 0 is the leftmost lane; a left switch from there is refused.
         if (currentLane == 0) return false;
-        int sign = IsInOppositeDirection ? -1 : 1;
         // Five rays from the rear fan out across the side at angles from front to back; any hit
         // means the target lane is taken.
-        if (Physics.Raycast(back.position, new Vector3(-sign, 0, 2), 3.0f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(-sign, 0, 1), 2.5f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(-sign, 0, 0), 2.0f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(-sign, 0, -1), 2.5f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(-sign, 0, -2), 3.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(-1, 0, 2), 3.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(-1, 0, 1), 2.5f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(-1, 0, 0), 2.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(-1, 0, -1), 2.5f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(-1, 0, -2), 3.0f)) return false;
         return true;
     }
 
@@ -241,12 +242,11 @@ public class EnemyController : MonoBehaviour
         // Lane 3 is the rightmost; this limit assumes TrafficGenerator.lanePositions has four
         // entries.
         if (currentLane == 3) return false;
-        int sign = IsInOppositeDirection ? -1 : 1;
-        if (Physics.Raycast(back.position, new Vector3(sign, 0, 2), 3.0f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(sign, 0, 1), 2.5f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(sign, 0, 0), 2.0f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(sign, 0, -1), 2.5f)) return false;
-        if (Physics.Raycast(back.position, new Vector3(sign, 0, -2), 3.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(1, 0, 2), 3.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(1, 0, 1), 2.5f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(1, 0, 0), 2.0f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(1, 0, -1), 2.5f)) return false;
+        if (Physics.Raycast(back.position, new Vector3(1, 0, -2), 3.0f)) return false;
         return true;
     }
 

@@ -63,9 +63,8 @@ public class GunmanController : MonoBehaviour
             {
                 RaycastHit hit;
                 Vector3 source = bulletsEmmiter.transform.position;
-                // Only the direction of the vector counts; it points along +z, and the range is
-                // limited to maxHitDistance.
-                if (Physics.Raycast(source, new Vector3(0, 0, maxHitDistance), out hit, maxHitDistance))
+                // The ray follows the gun's forward axis, and the range is limited to maxHitDistance.
+                if (Physics.Raycast(source, bulletsEmmiter.transform.forward, out hit, maxHitDistance))
                 {
                     hitEmitter.transform.position = hit.point;
                     hitEmitterModule.enabled = true;
@@ -81,6 +80,8 @@ public class GunmanController : MonoBehaviour
 
                     }
                 }
+                else
+                    hitEmitterModule.enabled = false;
 
                 // Dropping below zero shuts down every effect and the sound, then destroys the
                 // bike; isDestroyed stops any further processing.

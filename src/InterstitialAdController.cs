@@ -42,6 +42,8 @@ public class InterstitialAdController : MonoBehaviour {
 
 	private void OnCloseClicked() {
 		// Both buttons end here, so closing always resumes the paused break.
+		// The ad's texture is made anew for each showing, so it goes with the panel.
+		GameObject.Destroy(adImage.sprite.texture);
 		GameObject.Destroy(interstitialPanel);
 		NativeHandler.SendCallback();
 	}

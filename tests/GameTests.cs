@@ -58,6 +58,26 @@ public class GameTests : GameTest {
 		Assert.Equal(cars.Length, cars.Select(c => (c.transform.position.x, c.transform.position.z)).Distinct().Count());
 	}
 
+	[Theory]
+	[InlineData(2, 1)]
+	[InlineData(3, 0)]
+	public void AnOncomingCarOvertakesOnlyIntoAFreeLane(int count, int lane) {
+		Ride();
+		Run("wait 1");
+		EnemyController[] cars = Object.FindObjectsOfType<EnemyController>();
+		foreach (EnemyController other in cars.Skip(count)) Game.trafficGenerator.onVehicleRemoved(other);
+		for (int i = 0; i < count; i++) {
+			cars[i].InitializeOppositeDirection();
+			cars[i].transform.position = new Vector3(0, 0, Player.transform.position.z + (i == 1 ? 54 : 60));
+			cars[i].setLane(i / 2, TrafficGenerator.lanePositions[i / 2]);
+			cars[i].velocityZ = 10;
+			cars[i].OvertakingEnabled = i == 0;
+		}
+		Run("wait 1.5");
+		Assert.Equal(EnemyController.State.NORMAL, cars[0].state);
+		Assert.Equal(TrafficGenerator.lanePositions[lane], cars[0].transform.position.x, 0.1);
+	}
+
 	[Fact]
 	public void RoadPiecesKeepComingAhead() {
 		Ride();
@@ -80,6 +100,15 @@ public class GameTests : GameTest {
 		Assert.False(Player);
 		Run("wait 1.1");
 		Assert.Contains("busted: 0", Screen);
+	}
+
+	[Fact]
+	public void TheGunAimsWhereTheBikeFaces() {
+		Ride();
+		Player.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
+		EnemyController car = Car(10, 0);
+		Run("send game OnFirePressed", "wait 0.1");
+		Assert.InRange(GameObject.Find("hit_emitter").transform.position.x, car.transform.position.x - 1, car.transform.position.x);
 	}
 
 	[Fact]

@@ -227,6 +227,10 @@ namespace UnityEngine {
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 
+		public Vector3 forward {
+			get { return rotation * Vector3.forward; }
+		}
+
 		public Vector3 localEulerAngles {
 			set { localRotation = Quaternion.Euler(value); }
 		}
