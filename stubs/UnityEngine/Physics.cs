@@ -104,7 +104,7 @@ namespace UnityEngine {
 			touching = now;
 			foreach (ParticleSystem ps in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.emitting && p.collisionDistance > 0)) {
 				RaycastHit hit;
-				if (Raycast(ps.transform.position, ps.transform.rotation * Vector3.forward, out hit, ps.collisionDistance)) {
+				if (Raycast(ps.transform.position, ps.transform.forward, out hit, ps.collisionDistance)) {
 					Engine.Message(hit.collider.gameObject, "OnParticleCollision", ps.gameObject);
 				}
 			}
