@@ -29,7 +29,7 @@ public class CameraController1 : MonoBehaviour
             Vector3 currentVelocity = new Vector3();
             GetComponent<Camera>().transform.position = Vector3.SmoothDamp(
                 GetComponent<Camera>().transform.position, targetPosition, 
-                    ref currentVelocity, 0.0002f, float.MaxValue, Time.deltaTime);
+                    ref currentVelocity, smoothTime, float.MaxValue, Time.deltaTime);
         }
     }
 }
