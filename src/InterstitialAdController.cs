@@ -16,7 +16,7 @@ public class InterstitialAdController : MonoBehaviour {
 		// The panel is placed under the first Canvas found, so a Canvas must exist in the scene.
 		GameObject parent = UnityEngine.Object.FindObjectOfType<Canvas>().gameObject;
 
-		interstitialPanel = (GameObject)Instantiate(interstitialAdPrefab);
+		interstitialPanel = Instantiate(interstitialAdPrefab);
 		interstitialPanel.transform.SetParent(parent.transform, false);
 
 		adImage = interstitialPanel.transform.Find("Image").GetComponent<Image>();
