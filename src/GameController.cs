@@ -162,11 +162,9 @@ public class GameController : MonoBehaviour
 		playerController.maxSpeed += (6 * speedLevel) / UpgradeItem.LEVEL_MAX;
 
 		if (steering == UISteeringOption.Option.ARROWS) {
-			float steeringSensitivity = UIArrowsSettings.GetCalculatedSensitivity (
+			playerController.steeringSensitivty = UIArrowsSettings.GetCalculatedSensitivity (
 				PlayerController.STEERING_SENS_MIN, 
 				PlayerController.STEERING_SENS_MAX);
-			
-			playerController.steeringSensitivty = steeringSensitivity;
 		}
 
 		// Runs after the tweaks above so the changed values are applied.
@@ -241,8 +239,8 @@ public class GameController : MonoBehaviour
 		// 250 money plus bonuses.
 		moneyTotal = bonusScore + Mathf.RoundToInt (distance * 10);
 		lblMoney.text = "+$" + moneyTotal;
-		lblCrashes.text = string.Empty + DESTROYED_ENEMIES_COUNT;
-		lblHighscore.text = string.Empty + HIGHSCORE_DESTROYED_ENEMIES_COUNT;
+		lblCrashes.text = DESTROYED_ENEMIES_COUNT.ToString ();
+		lblHighscore.text = HIGHSCORE_DESTROYED_ENEMIES_COUNT.ToString ();
 	}
 
 	void Reset(){
@@ -352,7 +350,7 @@ public class GameController : MonoBehaviour
 			medalImage.SetActive (false);
 		}
 
-		lblDestroyedEnemiesCount.text = string.Empty + DESTROYED_ENEMIES_COUNT;
+		lblDestroyedEnemiesCount.text = DESTROYED_ENEMIES_COUNT.ToString ();
 	}
 
 	public void OnLightSwitchClicked(){

@@ -72,7 +72,7 @@ public class WebConfigurator : MonoBehaviour {
 	private void ProcessJson(string json) {
 		Log.i("processing json");
 
-		Log.i("" + json);
+		Log.i(json);
 
 		// Overwrite only changes fields present in the JSON; the others keep their values from
 		// Create.
