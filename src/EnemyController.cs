@@ -267,10 +267,10 @@ public class EnemyController : MonoBehaviour
     /// </summary>
     public void setLane(int lane, float xPosition)
     {
-        Vector3 localPosition = transform.position;
-        localPosition.x = xPosition;
-        localPosition.y = posY;
-        transform.position = localPosition;
+        Vector3 position = transform.position;
+        position.x = xPosition;
+        position.y = posY;
+        transform.position = position;
         currentLane = lane;
     }
 

@@ -220,10 +220,10 @@ public class NativeHandler : MonoBehaviour {
 		}
 		
 		// The game side must be an object named game; otherwise the callback is dropped.
-		GameObject i = GameObject.Find("game");
-		if (i != null && callback != null) {
+		GameObject game = GameObject.Find("game");
+		if (game != null && callback != null) {
 			Log.i("sending callback: " + callback);
-			i.SendMessage(callback);
+			game.SendMessage(callback);
 		}
 	}
 }
